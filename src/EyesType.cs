@@ -1,0 +1,1 @@
+public enum EyesType { Simple,Lock,Sleep,Blink }

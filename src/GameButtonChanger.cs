@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class GameButtonChanger : MonoBehaviour {
+
+	public GameObject changeGameButton;
+
+	void OnEnable () {
+		changeGameButton.SetActive (true);
+	}
+
+	void OnDisable() {
+        if (changeGameButton)
+    		changeGameButton.SetActive (false);
+	}
+}

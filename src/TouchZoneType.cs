@@ -1,0 +1,1 @@
+public enum TouchZoneType { Puzo,Mouth,Eye,Hand,Foot,Fap }
