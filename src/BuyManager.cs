@@ -41,17 +41,3 @@ public class BuyManager : MonoBehaviour {
         Windows.GetWindow<WindowShop>().AfterBuy(product.type);
     }
 }
-[System.Serializable]
-public class Product
-{
-    public ProductType type;
-    public string name;
-    public int price;
-}
-
-public enum ProductType
-{
-    Food,
-    Behavior,
-    Clothes
-}

@@ -20,7 +20,7 @@ public class WindowDialog : GUIWindow
         Open();
     }
 
-    public void OpenQuestion( string questionText, System.Action yes ,System.Action no)
+    public void OpenQuestion( string questionText, System.Action yes ,System.Action no = null)
     {
         dialogText.text = questionText;
         actionYes = yes;
