@@ -13,11 +13,12 @@ public class Game : IDisposable
     readonly StringWriter output = new StringWriter();
     public readonly Player player;
 
-    public Game(bool keepData = false, string proxy = null)
+    public Game(string proxy = null, bool realTime = false, string signIn = null)
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", data);
         Environment.SetEnvironmentVariable("http_proxy", proxy);
-        player = new Player(output, false);
+        Environment.SetEnvironmentVariable("PLAY_GAMES_SIGNIN", signIn);
+        player = new Player(output, realTime);
         Start();
     }
 
