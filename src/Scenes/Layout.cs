@@ -97,6 +97,7 @@ public static partial class Layout {
 
     static SuperButton Wire(SuperButton button, Delegate call, object[] args) {
         button.onClick.AddPersistentListener(call, args);
+        button.buttonEvents = new UnityEngine.UI.Button.ButtonClickedEvent();
         button.name = button.onClick.CallNames.First();
         return button;
     }

@@ -94,6 +94,7 @@ public static partial class Layout {
         var sleep = Hidden(Obj("sleep", null, 0, 0, 5)).AddComponent<ActionSleep>();
         var fap = Hidden(Obj("fap", null)).AddComponent<ActionFap>();
 
+        food.foodObjects = new[] { candyPrefab };
         food.clips = Clips("food", 3);
         food.hrrs = Clips("hrr", 2);
         food.stopSounds = Clips("dont", 2);

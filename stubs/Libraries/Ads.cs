@@ -54,13 +54,14 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd
     {
         bool loaded;
+        readonly string adUnitId;
         public event EventHandler<EventArgs> OnAdClosed;
-        public InterstitialAd(string adUnitId) { }
+        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
         public void LoadAd(AdRequest request) => loaded = true;
         public bool IsLoaded() => loaded;
         public void Show()
         {
-            Engine.log("[admob] interstitial shown");
+            Engine.log("[admob] interstitial shown: " + adUnitId);
             loaded = false;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }

@@ -181,7 +181,6 @@ namespace UnityEngine
             get => new Vector3(0, 0, ((WorldRotation % 360) + 360) % 360);
             set => localRot = value.z - (parentTransform?.WorldRotation ?? 0);
         }
-        public Quaternion rotation { get => new Quaternion(WorldRotation); set => eulerAngles = new Vector3(0, 0, value.angle); }
         public void Translate(Vector3 translation) => position += Turn(translation, WorldRotation);
         public void Rotate(Vector3 eulers) => localRot += eulers.z;
     }

@@ -44,12 +44,10 @@ namespace UnityEngine
         public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
     }
 
-    /// <summary>2D rotation: only the angle about z.</summary>
+    /// <summary>Only the identity rotation is named; objects turn about z through Transform.</summary>
     public struct Quaternion
     {
-        internal float angle;
-        internal Quaternion(float angle) { this.angle = angle; }
-        public static Quaternion identity => new Quaternion(0);
+        public static Quaternion identity => new Quaternion();
     }
 
     public struct Color

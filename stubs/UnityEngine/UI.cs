@@ -72,9 +72,10 @@ namespace UnityEngine.UI
         public enum Transition { None, ColorTint }
         public Transition transition = Transition.ColorTint;
         public bool interactable = true;
-        public virtual void OnPointerDown(PointerEventData eventData) { }
-        public virtual void OnPointerUp(PointerEventData eventData) { }
-        public virtual void OnPointerExit(PointerEventData eventData) { }
+        protected bool isPointerDown, isPointerInside;
+        public virtual void OnPointerDown(PointerEventData eventData) => isPointerDown = isPointerInside = true;
+        public virtual void OnPointerUp(PointerEventData eventData) => isPointerDown = false;
+        public virtual void OnPointerExit(PointerEventData eventData) => isPointerInside = false;
     }
 
     public class Button : Selectable
