@@ -40,7 +40,7 @@ public static partial class Layout {
         eyes.eyessObjects = Enum.GetNames(typeof(EyesType)).Select(n => Picture(n, eyes.transform).gameObject).ToArray();
         foreach (var other in eyes.eyessObjects.Skip(1)) other.SetActive(false);
         var pupils = Picture("BLACK", Obj("pupils", bear.transform, 0, 1.2f, -0.2f).transform).transform;
-        Collider<BoxCollider2D>(Obj("mouth", bear.transform, 0, 0.9f, -0.1f), 0.8f, 0.5f, "mouth").isTrigger = true;
+        Collider<BoxCollider2D>(Obj("mouth", bear.transform, 0, 0.9f, -0.1f), 0.8f, 0.5f, "mouth");
         foreach (var cloth in products.Where(p => p.type == ProductType.Cloth)) {
             cloth.image = Art(cloth.name);
             cloth.obj = Hidden(Picture(cloth.name, bear.transform, 0, 0, -0.3f).gameObject);

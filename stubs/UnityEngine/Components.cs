@@ -31,7 +31,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
         protected abstract Vector2 Size { get; }
         public Bounds bounds
         {
@@ -63,8 +62,8 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public bool isKinematic;
-        public float gravityScale = 1, mass = 1;
-        public void AddForce(Vector2 force) => velocity += force * (Time.fixedDeltaTime / mass);
+        public float gravityScale = 1;
+        public void AddForce(Vector2 force) => velocity += force * Time.fixedDeltaTime;
     }
 
     public class Renderer : Component { public bool enabled = true; }

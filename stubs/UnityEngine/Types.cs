@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 zero => new Vector2(0, 0);
         public static Vector2 one => new Vector2(1, 1);
         public static Vector2 down => new Vector2(0, -1);
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
@@ -28,7 +27,6 @@ namespace UnityEngine
         public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 down => new Vector3(0, -1, 0);
         public static Vector3 right => new Vector3(1, 0, 0);
-        public static Vector3 left => new Vector3(-1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 back => new Vector3(0, 0, -1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
@@ -73,8 +71,6 @@ namespace UnityEngine
         public Vector3 center, size;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
         public Vector3 extents => size * 0.5f;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
         const float eps = 1e-4f;
         public bool Contains(Vector3 p) => Contains2D(p) && Math.Abs(p.z - center.z) <= extents.z + eps;
         internal bool Contains2D(Vector3 p) => Math.Abs(p.x - center.x) <= extents.x + eps && Math.Abs(p.y - center.y) <= extents.y + eps;
@@ -106,11 +102,11 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime, time, timeScale = 1, unscaledDeltaTime;
+        public static float deltaTime, time, timeScale = 1;
         public static int frameCount;
         public static float fixedDeltaTime => 0.02f;
-        internal static void Reset() { deltaTime = time = unscaledDeltaTime = 0; timeScale = 1; frameCount = 0; }
-        internal static void Advance(float dt) { frameCount++; unscaledDeltaTime = dt; deltaTime = dt * timeScale; time += deltaTime; }
+        internal static void Reset() { deltaTime = time = 0; timeScale = 1; frameCount = 0; }
+        internal static void Advance(float dt) { frameCount++; deltaTime = dt * timeScale; time += deltaTime; }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; }
@@ -145,7 +141,7 @@ namespace UnityEngine
         public static void LogException(Exception e) => Engine.log($"[exception] {e.GetType().Name}: {e.Message}\n  {e.StackTrace?.Split('\n')[0].Trim()}");
     }
 
-    public enum KeyCode { None, Space, KeypadEnter, Return, Escape, R }
+    public enum KeyCode { None, Space, KeypadEnter, R }
 
     public static class Input
     {
