@@ -32,10 +32,12 @@ namespace UnityEngine
     {
         public Vector2 offset;
         protected abstract Vector2 Size { get; }
+        /// <summary>Empty while the collider is off, as in Unity.</summary>
         public Bounds bounds
         {
             get
             {
+                if (!isActiveAndEnabled) return new Bounds();
                 var s = transform.lossyScale;
                 var center = transform.position + (Vector3)new Vector2(offset.x * s.x, offset.y * s.y);
                 return new Bounds(center, new Vector3(Mathf.Abs(Size.x * s.x), Mathf.Abs(Size.y * s.y), 0));
