@@ -37,6 +37,7 @@ public static partial class Layout {
         emotions.emoObjects = Enum.GetNames(typeof(EmotionType)).Select(n => Hidden(Picture(n, emotions.transform).gameObject)).ToArray();
         var eyes = Obj("eyes", bear.transform, 0, 1.2f, -0.1f).AddComponent<EyesController>();
         eyes.anim = eyes.gameObject.AddComponent<Animator>();
+        eyes.anim.runtimeAnimatorController = new RuntimeAnimatorController { name = "eyes" };
         eyes.eyessObjects = Enum.GetNames(typeof(EyesType)).Select(n => Picture(n, eyes.transform).gameObject).ToArray();
         foreach (var other in eyes.eyessObjects.Skip(1)) other.SetActive(false);
         var pupils = Picture("BLACK", Obj("pupils", bear.transform, 0, 1.2f, -0.2f).transform).transform;

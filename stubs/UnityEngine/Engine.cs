@@ -38,7 +38,7 @@ namespace UnityEngine
         /// <summary>Forgets every object and all timers, as a fresh start of the app.</summary>
         public static void Reset()
         {
-            foreach (var g in objects) g.destroyed = true;
+            foreach (var g in objects) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             objects.Clear(); invokes.Clear(); routines.Clear(); doomed.Clear(); contacts.Clear();
             scenes.Clear(); resources.Clear();
             quit = false; pressed = null; sceneLoad = null; fixedTime = 0;
