@@ -69,8 +69,10 @@ public class AdsManager : MonoBehaviour {
     #region Interstitial
     public void ShowAds_Action(System.Action action)
     {
-        if (interstitial.IsLoaded())
+        if (interstitial != null && interstitial.IsLoaded())
             StartCoroutine(IShowAds_Action(action));
+        else
+            action.Invoke();
     }
 
     private IEnumerator IShowAds_Action(System.Action newAction)

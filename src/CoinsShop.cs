@@ -97,6 +97,7 @@ public class CoinsShop : ProductShop
         Windows.GetWindow<WindowSettings>()._OpenVkPage_();
         Windows.GetWindow<WindowDialog> ().OpenInfo ("Добавлено 300 монет!", null);
 		SaveManager.coinsCount+=300;
+		MainController.Instance.UpdateCoinsCount();
 		UpdateButton ();
 	}
 }

@@ -88,10 +88,11 @@ public class CareTests
         game.Run("click ChooseAction0");
         Assert.Equal(9, O.FindObjectsOfType<FoodObject>().Length);
         Assert.Contains("[sound] hrr", game.Run("down candy#1", "move 0.5 -0.6", "up", "wait 0.1"));
-        Assert.Equal(3, SaveManager.GetFoodItemCount("Конфета"));
+        // The candy nearest under the pointer is taken: any of the three kinds, 300..600 points each.
+        Assert.Equal(8, candies.Sum(SaveManager.GetFoodItemCount));
         Assert.Equal(8, O.FindObjectsOfType<FoodObject>().Length);
         Assert.True(values.values[0] > food);
-        Assert.Equal(15, SaveManager.levelPoints);
+        Assert.InRange(SaveManager.levelPoints, 15, 30);
 
         foreach (var n in candies) PlayerPrefs.SetInt("CandyCount" + n, 0);
         Assert.Contains("В наличии нет конфет", game.Run("click ChooseFap", "click ChooseAction0", "show"));

@@ -252,6 +252,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.Advance(1f / 60f);
+            Reap();
             if (sceneLoad != null && !sceneLoad.isDone)
             {
                 sceneLoad.progress = Mathf.Min(0.9f, sceneLoad.progress + 0.1f);
@@ -286,8 +287,14 @@ namespace UnityEngine
             foreach (var co in routines.ToList()) Step(co);
             Holoville.HOTween.HOTween.Update();
             foreach (var co in routines.ToList()) Step(co, true);
-            foreach (var d in doomed.Where(d => d.due <= Time.time).ToList()) { doomed.Remove(d); Kill(d.obj); }
+            Reap();
             Input.EndFrame();
+        }
+
+        /// <summary>Destroys what is due; what the host's input destroyed between frames goes first.</summary>
+        static void Reap()
+        {
+            foreach (var d in doomed.Where(d => d.due <= Time.time).ToList()) { doomed.Remove(d); Kill(d.obj); }
         }
 
         static void Physics()
