@@ -152,7 +152,6 @@ namespace UnityEngine
         internal static T Instantiate<T>(T original, Transform parent, Vector3? position, bool stays) where T : Object
         {
             var source = (original as Component)?.gameObject ?? original as GameObject;
-            if (source == null) return (T)original.Copy();
             var map = new Dictionary<Object, Object>();
             var clone = CloneTree(source, map);
             foreach (var c in map.Values.OfType<Component>()) Remap(c, map);
@@ -216,7 +215,6 @@ namespace UnityEngine
         {
             WaitForSeconds w => Time.time < w.until,
             WaitForEndOfFrame _ => !endOfFrame,
-            Coroutine c => !c.done,
             _ => false
         };
 
@@ -236,7 +234,6 @@ namespace UnityEngine
                 if (co.wait is WaitForSeconds w) w.until = Time.time + w.seconds;
                 return;
             }
-            co.done = true;
             routines.Remove(co);
         }
 
@@ -327,7 +324,6 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
-        internal bool done;
         internal int stepped = -1;
     }
     public class WaitForSeconds : YieldInstruction

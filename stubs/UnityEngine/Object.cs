@@ -20,7 +20,6 @@ namespace UnityEngine
         public static bool operator ==(Object a, Object b) => Alive(a) ? ReferenceEquals(a, b) : !Alive(b);
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => Alive(o);
-        public override string ToString() => name;
         internal Object Copy() => (Object)MemberwiseClone();
 
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
