@@ -237,12 +237,10 @@ namespace UnityEngine
             routines.Remove(co);
         }
 
-        static IEnumerable<MonoBehaviour> Running() =>
-            Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(m => m.onEnabled).ToList();
+        static IEnumerable<MonoBehaviour> Running() => Object.FindObjectsOfType<MonoBehaviour>().Where(m => m.onEnabled).ToList();
 
         static Collider2D ColliderAt(Vector3 p) =>
-            Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>())
-                .Where(c => c.enabled && c.bounds.Contains2D(p)).OrderBy(c => c.transform.position.z).FirstOrDefault();
+            Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && c.bounds.Contains2D(p)).OrderBy(c => c.transform.position.z).FirstOrDefault();
 
         /// <summary>Runs one frame of 1/60 s: scene loading, fixed steps, pointer messages, Start/Update,
         /// Invoke, coroutines, tweens and delayed destruction.</summary>
@@ -296,7 +294,7 @@ namespace UnityEngine
 
         static void Physics()
         {
-            var colliders = Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
+            var colliders = Object.FindObjectsOfType<Component>();
             foreach (var body in colliders.OfType<Rigidbody2D>())
             {
                 if (!body.isKinematic) body.velocity += Vector2.down * 9.81f * body.gravityScale * Time.fixedDeltaTime;
