@@ -87,6 +87,7 @@ public class AdsManager : MonoBehaviour {
         {
             adsShowing = true;
             interstitial.Show();
+            newAction.Invoke();
         }
         else
         {

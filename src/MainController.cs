@@ -5,8 +5,8 @@ using UnityEngine;
 public class MainController : MonoBehaviour {
     public static MainController Instance;
     /// <summary>
-    /// Level 2 needs more than 100 points, and each next step costs 1.2 times the last. For
-    /// example, 250 points give 250-100=150, then 150-120=30, which is level 3.
+    /// Level 2 needs more than 100 points, and each next step costs 1.3 times the last. For
+    /// example, 250 points give 250-100=150, then 150-130=20, which is level 3.
     /// </summary>
     public static int GetLevel {
         get {
@@ -17,7 +17,7 @@ public class MainController : MonoBehaviour {
             for(int i = 0; i < 1000; i++) {
                 if(step < lp) {
                     lp -= step;
-                    step *= 1.2f;
+                    step *= 1.3f;
                     curLevel++;
                 } else {
                     break;

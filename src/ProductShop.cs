@@ -23,6 +23,7 @@ public class ProductShop : GUIWindow {
 
 	public void InitProducts()
 	{
+		if (productsPlace == null) return;
 		if (productObjects != null) {
 			foreach(ProductObject obj in productObjects){
 				Destroy(obj.gameObject);

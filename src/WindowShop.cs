@@ -39,14 +39,14 @@ public class WindowShop : GUIWindow
         coinsCount.text = SaveManager.coinsCount.ToString();
     }
 
-    void Start()
+    void Awake()
     {
         _ChangePage_(0);
     }
 
     public void AfterBuy(ProductType type)
     {
-        UpdateCoinsCount();
+        MainController.Instance.UpdateCoinsCount();
 
         if (type == ProductType.Cloth)
         {

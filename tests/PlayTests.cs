@@ -34,7 +34,7 @@ public class PlayTests
         Assert.Equal(0, Time.timeScale);
         game.Run("click OK");
         Assert.Equal(1, Time.timeScale);
-        SaveManager.levelPoints = 101;
+        SaveManager.levelPoints = 370;
         Assert.Contains("с 4-го уровня", game.Run("click OK", "click ChooseGame2", "show"));
         Assert.Equal(0, Time.timeScale);
         game.Run("click OK", "click ChooseGame1");

@@ -65,12 +65,20 @@ public class ServerTests : IDisposable
     {
         using var game = Start();
         var code = Get("PromoCodes/addPromo.php?prize=points_40&oneTime=lot");
+        var cloth = Get("PromoCodes/addPromo.php?prize=clothes_Корона&oneTime=lot");
         game.Run("click OpenSettings", "click OpenPromoCodePage");
         Redeem(game, code);
         Assert.Equal("Добавлено 40 очков опыта.", dialog.dialogText.text);
         Redeem(game, code);
         Assert.Equal($"Промо-код \"{code}\" уже был использован на этом устройстве.", promo.statusText.text);
         Assert.Equal(40, SaveManager.levelPoints);
+        Redeem(game, cloth);
+        Assert.Equal("Добавлена одежда: \nКорона", dialog.dialogText.text);
+        Assert.Equal("", promo.input.text);
+        Redeem(game, cloth);
+        Assert.Equal($"Промо-код \"{cloth}\" уже был использован на этом устройстве.", promo.statusText.text);
+        var o = game.Run("click OK", "click BackToSettings", "click BackToGameplay", "click OpenShop", "click ChangePage1", "show");
+        Assert.Contains("productNameText: Корона", o);
     }
 
     [Fact]

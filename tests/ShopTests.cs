@@ -24,6 +24,7 @@ public class ShopTests
         Assert.Contains("dialogText: Добавлен продукт: Мороженое", o);
         Assert.Equal(1, SaveManager.GetFoodItemCount("Мороженое"));
         Assert.Equal(480, SaveManager.coinsCount);
+        Assert.Contains("coinsText: 480", game.Run("click OK", "click BackToGameplay", "show"));
     }
 
     [Fact]
@@ -54,7 +55,8 @@ public class ShopTests
     public void CoinsPagePaysForVideoAndVkGroup()
     {
         using var game = new Game();
-        var o = game.Run("click OpenShop", "click ChangePage2", "click ShowAdsForCoins", "show");
+        Assert.Contains("CoinsPage", game.Run("click OpenShopOnCoins", "show"));
+        var o = game.Run("click ShowAdsForCoins", "show");
         Assert.Contains("dialogText: Тебе начислено 100 дополнительных монет!", o);
         Assert.Matches("timerText: 00:3[45]", o);
         Assert.DoesNotContain("ShowAdsForCoins", o);
@@ -117,7 +119,8 @@ public class ShopTests
         using var game = new Game();
         var o = game.Run("click ChooseAction0", "click ChooseAction1", "wait 1.5");
         Assert.DoesNotContain("[admob]", o);
-        Assert.Contains("[admob] interstitial shown", game.Run("click OpenShop", "wait 1.5"));
+        Assert.Contains("[admob] interstitial shown", game.Run("click ChooseAction3", "wait 1.5"));
+        Assert.Equal(ActionType.Sleep, MainController.Instance.CurrentAction);
         SaveManager.adsRemoved = true;
         game.Start();
         o = game.Run("click ChooseAction0", "click ChooseAction1", "click ChooseAction3", "wait 1.5");
