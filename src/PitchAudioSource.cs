@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 using UnityEngine.UI;
 
 public class PitchAudioSource : MonoBehaviour {
@@ -43,7 +44,7 @@ public class PitchAudioSource : MonoBehaviour {
 	}
 
 	public void _Rec_ (){
-		if (!Microphone.IsRecording (Microphone.devices [0])) {
+		if (!Microphone.IsRecording (Microphone.devices.FirstOrDefault())) {
 			StartRecord ();
 		} else {
 			EndRecord ();
@@ -58,7 +59,7 @@ public class PitchAudioSource : MonoBehaviour {
 
 		isRecording = true;
 		length = 0;
-		source.clip = Microphone.Start (Microphone.devices [0], true, 6, 44100);
+		source.clip = Microphone.Start (Microphone.devices.FirstOrDefault(), true, 6, 44100);
 	}
 
 	void EndRecord (bool play = true) {
@@ -67,7 +68,7 @@ public class PitchAudioSource : MonoBehaviour {
 		imageBw.enabled = false;
 
 		isRecording = false;
-		Microphone.End (Microphone.devices [0]);
+		Microphone.End (Microphone.devices.FirstOrDefault());
 		if (play) {
 			source.Play ();
 			MainController.Instance.emoController.SetEmotion (EmotionType.Talking, length*0.8f);
@@ -78,7 +79,7 @@ public class PitchAudioSource : MonoBehaviour {
 	}
 
 	void MusicOn(){
-		if (!isRecording && !Microphone.IsRecording(Microphone.devices [0]) && SaveManager.musicOn){
+		if (!isRecording && !Microphone.IsRecording(Microphone.devices.FirstOrDefault()) && SaveManager.musicOn){
             SoundManager.Instance.music.UnPause();
         }
 	}

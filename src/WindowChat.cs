@@ -149,6 +149,7 @@ public class WindowChat : GUIWindow
             if (outTimer > timeOut)
             {
                 refreshFailed = true;
+                chatMessages.Dispose();
                 break;
             }
 
@@ -282,7 +283,7 @@ public class WindowChat : GUIWindow
 
     string StringToNormal(string inputString)
     {
-        System.Text.RegularExpressions.Regex regEx =  new System.Text.RegularExpressions.Regex("[^a-zA-ZА-я0-9 -!?;)(ёЁїЇіІ.'^_,]");
+        System.Text.RegularExpressions.Regex regEx =  new System.Text.RegularExpressions.Regex("[^a-zA-ZА-я0-9 \\-!?;)(ёЁїЇіІ.'^_,]");
         return regEx.Replace(inputString, string.Empty);
     }
 

@@ -64,7 +64,7 @@ public class WindowPromoCode : GUIWindow
             else
             {
                 if (PlayerPrefs.GetString(promoCode) == "USED" && !promoCode.Contains("mssg_")
-                    && !promoCode.Contains("adsRemove"))
+                    && !promoCode.Contains("adsremove"))
                 {
                     statusText.text = "Промо-код \"" + input.text + "\" уже был использован на этом устройстве.";
                     

@@ -55,11 +55,12 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET; the standard http_proxy variable points the game's server names elsewhere.</summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static HttpClient client;
         static string clientProxy;
         readonly Task<HttpResponseMessage> request;
+        readonly System.Threading.CancellationTokenSource cancel = new System.Threading.CancellationTokenSource();
         string body;
 
         public WWW(string url)
@@ -70,7 +71,7 @@ namespace UnityEngine
                 clientProxy = proxy;
                 client = new HttpClient(new HttpClientHandler { Proxy = string.IsNullOrEmpty(proxy) ? null : new WebProxy(proxy), UseProxy = !string.IsNullOrEmpty(proxy) }) { Timeout = TimeSpan.FromSeconds(10) };
             }
-            request = client.GetAsync(url);
+            request = client.GetAsync(url, cancel.Token);
         }
 
         public bool isDone => request.IsCompleted;
@@ -79,6 +80,9 @@ namespace UnityEngine
             : request.IsFaulted || request.IsCanceled ? (request.Exception?.GetBaseException().Message ?? "timed out")
             : request.Result.IsSuccessStatusCode ? null : $"{(int)request.Result.StatusCode} {request.Result.ReasonPhrase}";
         public string text => body ??= isDone && error == null ? request.Result.Content.ReadAsStringAsync().Result : "";
+
+        /// <summary>Aborts the request if it is still running.</summary>
+        public void Dispose() => cancel.Cancel();
 
         public static string EscapeURL(string s) => Uri.EscapeDataString(s).Replace("%20", "+");
     }
