@@ -36,6 +36,7 @@ public class WindowGameplay : GUIWindow
             
             LeaderboardManager.Instance.TryShowLeaderboard();
             Time.timeScale = 1f;
+            SaveManager.leaderboardShown = true;
         }, () => {
 
             Time.timeScale = 1f;
